@@ -16,6 +16,7 @@ namespace KSlTradaBD.ServiceReference {
         object AS_DataRequest(string ProviderName, object[] Data);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKSlTradaWCF/AS_GetProviderNames", ReplyAction="http://kactus/IKSlTradaWCF/AS_GetProviderNamesResponse")]
+        [System.ServiceModel.ServiceKnownType(typeof(object[]))]
         object AS_GetProviderNames();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKSlTradaWCF/AS_GetParams", ReplyAction="http://kactus/IKSlTradaWCF/AS_GetParamsResponse")]
