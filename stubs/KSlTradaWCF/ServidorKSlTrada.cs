@@ -37,7 +37,7 @@ namespace KSlTradaWCF
         public void Detener()
         {
             listener.Stop();
-            lock (clientes) clientes.ForEach(c => c.Close());
+            lock (clientes) clientes.ForEach(c => c.Client.Close(0));    // aborta la conexión (RST), como el servicio real
         }
 
         void Aceptar()
