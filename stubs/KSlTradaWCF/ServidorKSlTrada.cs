@@ -1,14 +1,18 @@
 // Stand-in del servicio KSlTradaWCF (el servidor de aplicaciones del fabricante, que no se reconstruye):
 // habla net.tcp como lo envía el cliente WCF (.NET Message Framing con el codificador binario del propio
-// paquete WCF), solo en loopback, y reparte cada operación a la Sesion de su conexión.
+// paquete WCF), solo en loopback, cifrado con TLS como el servicio real, y reparte cada operación a la
+// Sesion de su conexión.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
@@ -21,17 +25,45 @@ namespace KSlTradaWCF
         const string Ns = "http://kactus";
         readonly TcpListener listener;
         readonly List<TcpClient> clientes = new List<TcpClient>();
+        readonly X509Certificate2 certificado;
 
         public int Puerto => ((IPEndPoint)listener.LocalEndpoint).Port;
 
-        ServidorKSlTrada(int puerto)
+        ServidorKSlTrada(int puerto, X509Certificate2 certificado)
         {
+            this.certificado = certificado;
             listener = new TcpListener(IPAddress.Loopback, puerto);
             listener.Start();
             new Thread(Aceptar) { IsBackground = true }.Start();
         }
 
-        public static ServidorKSlTrada Iniciar(int puerto) => new ServidorKSlTrada(puerto);
+        /// Presenta el certificado del stand-in, que nombra a localhost y es de confianza para el usuario actual.
+        public static ServidorKSlTrada Iniciar(int puerto) => new ServidorKSlTrada(puerto, Certificado.Value);
+
+        /// Sin TLS: un servidor que no se autentica, como uno que suplanta al servicio.
+        public static ServidorKSlTrada IniciarSinTls(int puerto) => new ServidorKSlTrada(puerto, null);
+
+        /// El certificado del stand-in se crea una vez y se guarda en CurrentUser\My con su clave y en
+        /// CurrentUser\Root, como instala el administrador el certificado del servicio real.
+        static readonly Lazy<X509Certificate2> Certificado = new Lazy<X509Certificate2>(() =>
+        {
+            using X509Store propios = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            propios.Open(OpenFlags.ReadWrite);
+            X509Certificate2 guardado = propios.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, "CN=KSlTradaWCF stand-in", false)
+                .FirstOrDefault(c => c.HasPrivateKey && c.NotAfter > DateTime.Now.AddDays(1));
+            if (guardado != null) return guardado;
+            using RSA clave = RSA.Create(2048);
+            CertificateRequest pedido = new CertificateRequest("CN=KSlTradaWCF stand-in", clave, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            SubjectAlternativeNameBuilder nombres = new SubjectAlternativeNameBuilder();
+            nombres.AddDnsName("localhost");
+            pedido.CertificateExtensions.Add(nombres.Build());
+            X509Certificate2 nuevo = pedido.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+            propios.Add(nuevo);
+            using X509Store raices = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+            raices.Open(OpenFlags.ReadWrite);
+            raices.Add(X509CertificateLoader.LoadCertificate(nuevo.RawData));
+            return nuevo;
+        });
 
         /// Cierra el listener y todas las sesiones abiertas, como el servicio real al vencer la inactividad.
         public void Detener()
@@ -70,7 +102,18 @@ namespace KSlTradaWCF
                         case 0x00: Leer(s, 2); break;                  // versión
                         case 0x01: case 0x03: Leer(s, 1); break;       // modo, codificación conocida
                         case 0x02: Leer(s, LeerTamaño(s)); break;      // via
-                        case 0x0C: s.WriteByte(0x0B); break;           // fin del preámbulo
+                        case 0x09:                                     // pide TLS
+                            Leer(s, LeerTamaño(s));
+                            if (certificado == null) return;
+                            s.WriteByte(0x0A);
+                            SslStream tls = new SslStream(s);
+                            tls.AuthenticateAsServer(certificado);
+                            s = tls;
+                            break;
+                        case 0x0C:                                     // fin del preámbulo: sin TLS no hay sesión
+                            if (certificado != null && !(s is SslStream)) return;
+                            s.WriteByte(0x0B);
+                            break;
                         case 0x06:                                     // sobre con tamaño
                             Message peticion = encoder.ReadMessage(new ArraySegment<byte>(Leer(s, LeerTamaño(s))), buffers);
                             ArraySegment<byte> respuesta = encoder.WriteMessage(Responder(sesion, peticion, encoder.MessageVersion), int.MaxValue, buffers);

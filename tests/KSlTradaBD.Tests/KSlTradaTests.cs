@@ -15,7 +15,7 @@ namespace KSlTradaBD.Tests
 
         int Conectar(string usuario, out object datos, out string error)
         {
-            trada.Set_Appserver("127.0.0.1", servidor.Puerto.ToString());
+            trada.Set_Appserver("localhost", servidor.Puerto.ToString());
             return trada.ProgramLogin(new object[] { usuario, "clave" }, out datos, out error);
         }
 
@@ -36,6 +36,13 @@ namespace KSlTradaBD.Tests
 
             Assert.Equal(1, trada.ProgramLogin(new object[] { "" }, out datos, out error));
             Assert.Equal("Usuario no informado", error);
+
+            ServidorKSlTrada sinTls = ServidorKSlTrada.IniciarSinTls(0);    // no se autentica: no recibe la clave
+            trada.Set_Appserver("localhost", sinTls.Puerto.ToString());
+            Assert.Equal(0, trada.ProgramLogin(new object[] { "ana", "clave" }, out datos, out error));
+            Assert.Equal(0, datos);
+            Assert.NotEmpty(error);
+            sinTls.Detener();
         }
 
         [Fact]
