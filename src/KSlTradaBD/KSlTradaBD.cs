@@ -76,12 +76,12 @@ namespace KSlTradaBD
 
         #region Midas.IAppServer Members
 
+        /// <remarks>
+        ///Despachador;Este no puede ser cambiado a públicos los parametros porque la interfaz que se esta
+        ///implementando es de Midas.IAppServer que esta en la libreria del IDAutomationMidas.dll y esto
+        ///no es neccesario cambiar por Tipos Publicos.
+        /// </remarks>
         public object AS_ApplyUpdates(string ProviderName, 
-            /// <remarks>
-            ///Despachador;Este no puede ser cambiado a públicos los parametros porque la interfaz que se esta
-            ///implementando es de Midas.IAppServer que esta en la libreria del IDAutomationMidas.dll y esto
-            ///no es neccesario cambiar por Tipos Publicos.
-            /// </remarks>
             object Delta, int MaxErrors, 
             out int ErrorCount, ref object OwnerData)
         {
